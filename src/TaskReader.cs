@@ -166,7 +166,7 @@ namespace ConflictionMatrix
                         int read = (int)line[pos];
                         if (read == ' ')
                         {
-                            pos++;
+                            // Dropped: the pos++ below steps past it.
                         }
                         else if (read == ',')
                         {

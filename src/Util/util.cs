@@ -290,4 +290,39 @@ namespace ConflictionMatrix.Util
             this.taskName = null;
         }
     }
+
+    /// <summary>
+    /// One state entry: a task state (Iddle or Running of a task) or a control state of a conflict
+    /// rule, whose task state is null.
+    /// </summary>
+    class XkData
+    {
+        private string name;
+        public string Name
+        {
+            get { return name; }
+        }
+
+        private string type;
+        public string Type
+        {
+            get { return type; }
+        }
+
+        private string taksState;
+        public string TaksState
+        {
+            get { return taksState; }
+        }
+
+        private string rule;
+
+        public XkData(string name, string type, string taksState, string rule)
+        {
+            this.name = name;
+            this.type = type;
+            this.taksState = taksState;
+            this.rule = rule;
+        }
+    }
 }

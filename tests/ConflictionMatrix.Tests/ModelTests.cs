@@ -77,7 +77,7 @@ namespace ConflictionMatrix.Tests
 
         private static string[] switches(MatrixGenerator generator)
         {
-            return generator.fkMatr.Where(f => f.Action == "Switch").Select(f => f.Switch_FROM_task + " -> " + f.Switch_TO_task).ToArray();
+            return generator.fkMatr.Where(f => f.Action == FkUtil.Action.Switch).Select(f => f.Switch_FROM_task + " -> " + f.Switch_TO_task).ToArray();
         }
 
         private static int[] row(int[,] matrix, int i)

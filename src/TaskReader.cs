@@ -100,7 +100,7 @@ namespace ConflictionMatrix
 
         /// <summary>
         /// Only a missing file is caught; other open failures such as a missing directory or denied
-        /// access propagate to the caller. The reader is never closed.
+        /// access propagate to the caller. readFile closes the reader once it has read it.
         /// </summary>
         private bool tryReadFile()
         {
@@ -231,7 +231,7 @@ namespace ConflictionMatrix
                         else if (read == ')')
                         {
                             // Outside variable mode (for example after a demux ']') a ')' records
-                            // nothing and only resets the mode.
+                            // nothing and only resets the mode and the option.
                             if (case_flag == "variable")
                             {
                                 string type = checkType(option);
@@ -246,9 +246,9 @@ namespace ConflictionMatrix
                                 else
                                     tmp_outVar.Add(varData);
 
-                                option = "";
                                 name = "";
                             }
+                            option = "";
                             case_flag = "variable";
                         }
                         else if (read == '[')
@@ -317,6 +317,7 @@ namespace ConflictionMatrix
 
 
             }
+            taskCollection.Close();
 
             foreach (taskData t in DEMUX_tasks)
             {

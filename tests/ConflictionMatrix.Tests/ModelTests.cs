@@ -40,13 +40,10 @@ namespace ConflictionMatrix.Tests
         }
 
         /// <summary>
-        /// TaskReader never closes its reader, and Mono refuses to write a file that is still open,
-        /// so the readers of earlier tests are finalized first. No lines delete the file.
+        /// No lines delete the file.
         /// </summary>
         private static void writeConfig(params string[] lines)
         {
-            GC.Collect();
-            GC.WaitForPendingFinalizers();
             if (lines.Length == 0)
                 File.Delete(fixedPath);
             else
@@ -115,6 +112,11 @@ namespace ConflictionMatrix.Tests
             Assert.Equal(new[] { "Motor" }, reader.VariableRWtaskDataDictionary["torque"].VariableReadersList);
             Assert.Equal(new[] { "Ctrl1" }, reader.VariableRWtaskDataDictionary["pos"].VariableReadersList);
             Assert.Equal(new[] { "Est1" }, reader.VariableRWtaskDataDictionary["pos"].VariableWritersList);
+
+            // A comma after a split entry's ')' only starts the next group, as after any other ')'.
+            TaskReader commaAfterSplit = read(0, "C:C2;EI(pos[vel]),CI(mode)");
+            Assert.Equal(new[] { "pos", "mode" }, names(commaAfterSplit.TaskCollectionList[0].VariableIOCollection.Input));
+            Assert.False(commaAfterSplit.VarCollectionDictionary.ContainsKey(""));
         }
 
         [Theory]

@@ -392,8 +392,7 @@ namespace ConflictionMatrix
         }
         /// <summary>
         /// Rules: Control tasks may not output EVs; other tasks may not use CVs at all and must
-        /// output at least one EV. Every violation is shown, not just the first. It is not called
-        /// from the reader shown.
+        /// output at least one EV. Every violation is shown, not just the first. Nothing calls it.
         /// </summary>
         private bool checkTasks()
         {

@@ -7,7 +7,7 @@ namespace ConflictionMatrix.Util
     public static class dataUtil
     {
         /// <summary>
-        /// Demux has no user in the reader shown; split-out tasks are typed Estimation.
+        /// Demux has no user; split-out tasks are typed Estimation.
         /// </summary>
         public static class TaskType
         {

@@ -3,7 +3,7 @@ namespace ConflictionMatrix.Util
     public static class FkUtil
     {
         /// <summary>
-        /// Action names as plain strings; nothing in the reader shown refers to them.
+        /// Action names as plain strings; MatrixGenerator names the Fk events with them.
         /// </summary>
         public static class Action
         {

@@ -124,7 +124,6 @@ namespace ConflictionMatrix
         private bool readFile()
         {
             succesfullReading = true;
-            VariableData tmp_Var;
             List<VariableData> tmp_inVar;
             List<VariableData> tmp_outVar;
             VariableIOCollectionData tmp_varIOcollection;
@@ -163,7 +162,7 @@ namespace ConflictionMatrix
                     // and the task is still added.
                     while (pos < line.Length)
                     {
-                        int read = (int)line[pos];
+                        char read = line[pos];
                         if (read == ' ')
                         {
                             // Dropped: the pos++ below steps past it.
@@ -330,12 +329,12 @@ namespace ConflictionMatrix
         /// First registration wins: a later entry with the same name but a different type or IO
         /// returns the first record unchanged.
         /// </summary>
-        private VariableData makeVariable(string name, string option, string io)
+        private VariableData makeVariable(string name, string type, string io)
         {
 
             if (!varCollectionDictionary.ContainsKey(name))
             {
-                VariableData tmp_newData = new VariableData(name, option, io);
+                VariableData tmp_newData = new VariableData(name, type, io);
                 varCollectionDictionary.Add(name, tmp_newData);
                 varCollection.Add(tmp_newData);
                 return tmp_newData;

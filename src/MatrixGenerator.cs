@@ -586,7 +586,6 @@ namespace ConflictionMatrix
             int controlStateVariablesInXk = Xk_dimension - (taskCollectionList.Count * 2);
             int stateInstructionsInFk = ((taskCollectionList.Count) * 2);
 
-            int[] taskStartStop = new int[rows];
             int[] switchFromTask = new int[rows23];
             int[] contStVar = new int[controlStateVariablesInXk];
             int[] Xk0 = new int[Xk_dimension];
@@ -833,7 +832,6 @@ namespace ConflictionMatrix
                 }
             }
 
-            int count = 0;
             // Each DEMUX task is filed under its first estimated output. An empty
             // OutputEstimationVariables list throws here, and no duplicate check is made on the
             // task name.
@@ -849,7 +847,6 @@ namespace ConflictionMatrix
                     taskList.Add(tempDTask.Name);
                     DEMUX_Dictionary.Add(tempDTask.VariableIOCollection.OutputEstimationVariables[0].Name, taskList);
                 }
-                count++;
             }
         }
         //checks for controlOutput-estimationInput confliction

@@ -586,7 +586,6 @@ namespace ConflictionMatrix
             int controlStateVariablesInXk = Xk_dimension - (taskCollectionList.Count * 2);
             int stateInstructionsInFk = ((taskCollectionList.Count) * 2);
 
-            int[] switchFromTask = new int[rows23];
             int[] contStVar = new int[controlStateVariablesInXk];
             int[] Xk0 = new int[Xk_dimension];
 
